@@ -24,7 +24,14 @@ namespace CountSentMail
 
         static int Main(string[] args)
         {
-            return (int)MainApp(args);
+            try
+            {
+                return (int)MainApp(args);
+            }
+            catch (System.Exception e)
+            {
+                return (int)ShowError(ExitCode.OtherError, e.Message);
+            }
         }
 
         static ExitCode MainApp(string[] args)
@@ -36,7 +43,7 @@ namespace CountSentMail
 
             var app = new ApplicationClass();
             var sentMail = app.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderSentMail);
-            var counts = new Dictionary<DateTime, MailCount>();
+            var counts = new SortedDictionary<DateTime, MailCount>();
 
             // Only MailItem entries are counted; other item types in the folder, such as meeting
             // requests or reports, fail the cast and are skipped.
@@ -60,8 +67,6 @@ namespace CountSentMail
 
             var report = new StringBuilder();
             report.AppendLine("Date,Count,Recipients");
-            // Rows come out in dictionary enumeration order, which is not guaranteed to be by
-            // date.
             foreach (var date in counts.Keys)
                 report.AppendFormat("{0},{1},{2}\n", date.ToShortDateString(), counts[date].MailItems, counts[date].Recipients);
 
