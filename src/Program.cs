@@ -83,7 +83,9 @@ namespace CountSentMail
             Assembly assembly = Assembly.GetExecutingAssembly();
             // The resource name is the assembly name plus ".Syntax.txt", so the embedded file has
             // to keep that name.
-            string syntax = new System.IO.StreamReader(assembly.GetManifestResourceStream(assembly.GetName().Name + ".Syntax.txt")).ReadToEnd();
+            string syntax;
+            using (var reader = new System.IO.StreamReader(assembly.GetManifestResourceStream(assembly.GetName().Name + ".Syntax.txt")))
+                syntax = reader.ReadToEnd();
             WriteLine(syntax, assembly.GetName().Name, assembly.GetName().Version, ListExitCodes());
 
             return ExitCode.ShowSyntax;
