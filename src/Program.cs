@@ -93,7 +93,6 @@ namespace CountSentMail
 
         static ExitCode ShowError(ExitCode err, params object[] args)
         {
-            Assembly assembly = Assembly.GetExecutingAssembly();
             // The resource key is the enum member name, for example "OtherError", so renaming a
             // member breaks its message lookup.
             string str = ErrorMessages.ResourceManager.GetString(Enum.GetName(typeof(ExitCode), err));
